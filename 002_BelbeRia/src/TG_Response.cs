@@ -1,0 +1,6 @@
+namespace BelbeRia {
+	public class TG_Response {
+		public bool success;
+		public JSONObject contentJson;
+	}
+}
