@@ -3,7 +3,8 @@ using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 
 /// <summary>
-/// Modal settings canvas, closed by buttonClose or by the menu entries that open another pop-up. Starts active so its Awake runs, then hides.
+/// Modal settings canvas, closed by buttonClose or by the menu entries that open another pop-up.
+/// Hidden by its canvas only, so its rows (mute, pairing, sign-in) wake with the scene.
 /// </summary>
 public class UIPopUpSettings : MonoBehaviour
 {
@@ -17,12 +18,11 @@ public class UIPopUpSettings : MonoBehaviour
 	{
 		canvasPopUp = GetComponent<Canvas>();
 		buttonClose.onClick.AddListener(Hide);
-		gameObject.SetActive(false);
+		SetVisible(false);
 	}
 
 	public void Show()
 	{
-		gameObject.SetActive(true);
 		SetVisible(true);
 		settingsAdvertising.Show();
 	}
@@ -30,7 +30,6 @@ public class UIPopUpSettings : MonoBehaviour
 	public void Hide()
 	{
 		SetVisible(false);
-		gameObject.SetActive(false);
 	}
 
 	void SetVisible(bool visible)

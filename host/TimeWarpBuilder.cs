@@ -1,0 +1,22 @@
+// The TimeWarp scene: the shared world without enemies, the warp effect and the time-warp cursor; its scene loads
+// the weapon augments and artifacts menus.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+	public static class TimeWarpBuilder
+	{
+		public static void Build()
+		{
+			World w = World.Build("TimeWarp");
+			w.root.Add<TimeWarpScene>(s => s.overlayCamera = w.overlay);
+			GameObject cursor = Kit.Ui("Cursor", w.hud), warp = Kit.Node("WarpEffect", w.root);
+			cursor.Add<Image>();
+			cursor.Add<UITimeWarpCursor>(c => c.rectT = (RectTransform)cursor.transform);
+			Animator animator = warp.Add<Animator>();
+			warp.Add<WarpEffect>(e => e.animator = animator);
+			w.root.SetActive(true);
+		}
+	}
+}
