@@ -26,7 +26,8 @@ public class UIUpgradeIconList : MonoBehaviour
 			goIcon.transform.localPosition = iconTemplate.transform.localPosition + new Vector3(i * 40.0f, 0.0f, 0.0f);
 			icons[i] = goIcon.GetComponent<Image>();
 			icons[i].sprite = upgrades[i].sprite;
-			icons[i].GetComponentInChildren<Text>().text = upgrades[i].levelRequired.ToString();
+			// The row may already be hidden (UISkill hides a fully upgraded one), so inactive children count.
+			PBUtils.GetComponentInChildren<Text>(goIcon).text = upgrades[i].levelRequired.ToString();
 		}
 		iconTemplate.SetActive(false);
 		Update();
