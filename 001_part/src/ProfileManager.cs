@@ -54,13 +54,13 @@ public class ProfileManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A cloud copy newer than the local save replaces it; a running game reloads the arena from
-	/// it. The same copy is never applied twice, so a reload cannot loop.
+	/// A cloud copy newer than the local save, or any when there is none, replaces it; a running
+	/// game reloads the arena from it. The same copy is never applied twice, so a reload cannot loop.
 	/// </summary>
 	void OnLoadFromCloud(Version version, string saveStr)
 	{
 		Version local;
-		if ((Version.TryParse(PlayerPrefs.GetString("SaveVersion", string.Empty), out local) && version <= local) || saveStr == appliedCloudSave)
+		if ((LoadGame() != string.Empty && Version.TryParse(PlayerPrefs.GetString("SaveVersion", string.Empty), out local) && version <= local) || saveStr == appliedCloudSave)
 			return;
 		appliedCloudSave = saveStr;
 		StoreLocal(version, saveStr);

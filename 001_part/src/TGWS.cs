@@ -83,11 +83,12 @@ public class TGWS : BaseWebService
 	}
 
 	/// <summary>
-	/// Every save goes to the cloud, so forceSave changes nothing here.
+	/// A paired device's every save goes to the cloud, so forceSave changes nothing here.
 	/// </summary>
 	public override void SaveToCloud(Version version, string saveStr, bool forceSave)
 	{
-		StartCoroutine(Save(version, saveStr));
+		if (TG_Services.IsPaired)
+			StartCoroutine(Save(version, saveStr));
 	}
 
 	IEnumerator Save(Version version, string saveStr)
