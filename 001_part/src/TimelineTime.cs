@@ -5,7 +5,7 @@ using System.Collections;
 
 public class TimelineTime : MonoBehaviour
 {
-	DateTime timelineStartDate;
+	DateTime timelineStartDate = DateTime.Now;
 
 	static TimelineTime instance;
 	/// <summary>
