@@ -76,10 +76,12 @@ namespace Host
 			return path;
 		}
 
-		/// <summary>The first visible object (active, no disabled Canvas above it) whose name, or path ending, is the given one.</summary>
+		/// <summary>The first visible object (active, no disabled Canvas above it) whose name, path ending, or else shown text, is the given one.</summary>
 		public static GameObject Find(string name)
 		{
-			return All().FirstOrDefault(go => go.activeInHierarchy && CanvasOn(go.transform, false) && (go.name == name || ("/" + PathOf(go)).EndsWith("/" + name)));
+			GameObject[] visible = All().Where(go => go.activeInHierarchy && CanvasOn(go.transform, false)).ToArray();
+			return visible.FirstOrDefault(go => go.name == name || ("/" + PathOf(go)).EndsWith("/" + name))
+				?? visible.FirstOrDefault(go => go.GetComponent<Text>() is Text text && text.enabled && text.text == name);
 		}
 
 		static void Show(TextWriter output)
