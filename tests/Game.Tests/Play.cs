@@ -62,16 +62,20 @@ namespace Game.Tests
 			return line?.Substring(line.IndexOf(": ") + 2).TrimEnd('\r');
 		}
 
-		/// <summary>Shoots at every block on screen until none is left or the shots run out.</summary>
+		/// <summary>Taps the screen where `objects` lists the object; false when it lists none.</summary>
+		public static bool Tap(string name)
+		{
+			string line = Do("objects").Split('\n').FirstOrDefault(l => l.Contains(name + " ("));
+			if (line == null) return false;
+			string[] xy = line.Substring(line.LastIndexOf('(') + 1).TrimEnd(')', '\r').Split(", ");
+			Do("tap " + xy[0] + " " + xy[1]);
+			return true;
+		}
+
+		/// <summary>Shoots at the blocks on screen until none is left or the shots run out.</summary>
 		public static void ShootBlocks(int shots)
 		{
-			for (int i = 0; i < shots; i++)
-			{
-				string block = Do("objects").Split('\n').FirstOrDefault(l => l.StartsWith("Block"));
-				if (block == null) return;
-				string[] xy = block.Substring(block.IndexOf('(') + 1).TrimEnd(')', '\r').Split(", ");
-				Do("tap " + xy[0] + " " + xy[1]);
-			}
+			for (int i = 0; i < shots && Tap("Block(Clone)"); i++) { }
 		}
 
 		/// <summary>The game-server stand-in on the tests' port, in its own folder, until disposed.</summary>
