@@ -23,7 +23,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static implicit operator uint(ObscuredUInt o) { return o.v ^ o.k; }
 		public static ObscuredUInt operator ++(ObscuredUInt o) { return (uint)o + 1; }
 		public static ObscuredUInt operator --(ObscuredUInt o) { return (uint)o - 1; }
-		public override string ToString() { return ((uint)this).ToString(); }
 	}
 
 	public struct ObscuredULong
@@ -50,6 +49,5 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		ObscuredBool(bool x) { k = Random.Shared.Next(); v = (x ? 1 : 0) ^ k; }
 		public static implicit operator ObscuredBool(bool x) { return new ObscuredBool(x); }
 		public static implicit operator bool(ObscuredBool o) { return (o.v ^ o.k) != 0; }
-		public override string ToString() { return ((bool)this).ToString(); }
 	}
 }

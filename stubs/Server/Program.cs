@@ -7,9 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -94,44 +92,12 @@ Post("tg_loadgame", (q, j) => {
 	User u = ById(j);
 	return u.save == null ? new { } : new { version = u.version, save = u.save };
 });
+// Every user's avatar is the same blank 1x1 image (placeholder art).
+byte[] avatar = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 app.MapGet("/avatar/{id}.png", (int id) => {
-	User u;
-	lock (db) u = db.users.Find(x => x.id == id);
-	if (u == null) return Results.NotFound();
-	// A 16x16 mirrored pattern coloured from the hash of the user's name.
-	uint h = 2166136261;
-	foreach (char c in u.name) h = (h ^ c) * 16777619;
-	var raw = new MemoryStream();
-	for (int y = 0; y < 16; y++) {
-		raw.WriteByte(0);
-		for (int x = 0; x < 16; x++) {
-			bool on = (h >> ((Math.Min(x, 15 - x) / 2) * 8 + y / 2) & 1) != 0;
-			raw.Write(on ? new[] { (byte)(h >> 24 | 64), (byte)(h >> 16 | 64), (byte)(h >> 8 | 64) } : new byte[] { 32, 32, 32 });
-		}
-	}
-	var z = new MemoryStream();
-	using (var zs = new ZLibStream(z, CompressionLevel.Optimal, true)) raw.WriteTo(zs);
-	var png = new MemoryStream();
-	png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-	Chunk(png, "IHDR", new byte[] { 0, 0, 0, 16, 0, 0, 0, 16, 8, 2, 0, 0, 0 });
-	Chunk(png, "IDAT", z.ToArray());
-	Chunk(png, "IEND", new byte[0]);
-	return Results.Bytes(png.ToArray(), "image/png");
+	lock (db) return db.users.Exists(x => x.id == id) ? Results.Bytes(avatar, "image/png") : Results.NotFound();
 });
 app.Run();
-
-static void Chunk(Stream o, string type, byte[] data) {
-	byte[] td = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-	uint c = 0xffffffff;
-	foreach (byte x in td) {
-		c ^= x;
-		for (int k = 0; k < 8; k++) c = (c & 1) != 0 ? 0xedb88320 ^ (c >> 1) : c >> 1;
-	}
-	BE(o, (uint)data.Length);
-	o.Write(td);
-	BE(o, ~c);
-}
-static void BE(Stream o, uint v) => o.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
 
 class Db {
 	public int next = 1;

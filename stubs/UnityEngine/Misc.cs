@@ -16,36 +16,10 @@ namespace UnityEngine
 		public void ResetTrigger(string name) { }
 	}
 
-	public struct Keyframe
-	{
-		public float time, value;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
-	}
-
-	// Linear between keys, clamped to the first and last key; an empty curve is 0.
+	// No caller adds keys: an empty curve evaluates to 0, as Unity's does.
 	public class AnimationCurve
 	{
-		readonly List<Keyframe> keys = new List<Keyframe>();
-		public AnimationCurve(params Keyframe[] keys) { foreach (Keyframe k in keys) AddKey(k.time, k.value); }
-		public int AddKey(float time, float value)
-		{
-			int i = 0;
-			while (i < keys.Count && keys[i].time < time) i++;
-			if (i < keys.Count && keys[i].time == time) return -1;
-			keys.Insert(i, new Keyframe(time, value));
-			return i;
-		}
-		public float Evaluate(float time)
-		{
-			if (keys.Count == 0) return 0;
-			if (time <= keys[0].time) return keys[0].value;
-			for (int i = 1; i < keys.Count; i++)
-			{
-				Keyframe a = keys[i - 1], b = keys[i];
-				if (time <= b.time) return a.value + (b.value - a.value) * (time - a.time) / (b.time - a.time);
-			}
-			return keys[keys.Count - 1].value;
-		}
+		public float Evaluate(float time) { return 0; }
 	}
 
 	public class GUIContent

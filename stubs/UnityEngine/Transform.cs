@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public enum Space { World, Self }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 lp, ls = new Vector3(1, 1, 1);
 		internal Quaternion lr = Quaternion.identity;
@@ -61,7 +61,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
 		}
-		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 	}
 
 	public class RectTransform : Transform
