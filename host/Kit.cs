@@ -1,5 +1,6 @@
 // Small helpers for the scene builders: what the editor's "create" menu and inspector do.
 using System;
+using BelbeRia;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -52,6 +53,29 @@ namespace Host
 		public static Canvas Canvas(GameObject parent, string name, bool active = true)
 		{
 			return Ui(name, parent, active).Add<Canvas>();
+		}
+
+		/// <summary>The camera tagged MainCamera, with the game's MainCamera component.</summary>
+		public static GameObject MainCamera(GameObject root)
+		{
+			GameObject cam = Node("MainCamera", root);
+			cam.tag = "MainCamera";
+			cam.Add<Camera>();
+			cam.Add<global::MainCamera>();
+			return cam;
+		}
+
+		/// <summary>The web services every scene holds: ProfileManager with TGWS and TG_Services beside the TG components.</summary>
+		public static GameObject Services(GameObject root)
+		{
+			GameObject services = Node("Services", root);
+			services.Add<ProfileManager>();
+			services.Add<TGWS>();
+			services.Add<TG_Services>();
+			services.Add<TG_Stats>();
+			services.Add<TG_SubmitStats>();
+			services.Add<TG_UserInfo>();
+			return services;
 		}
 
 		public static Sprite Sprite(string name) { return new Sprite { name = name }; }

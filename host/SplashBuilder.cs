@@ -1,5 +1,4 @@
 // The Splash scene: loading bar, Play button, the player's profile, the holiday splash and the web services.
-using BelbeRia;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,21 +8,12 @@ namespace Host
 	{
 		public static void Build()
 		{
-			GameObject root = Kit.Node("Splash", active: false), cam = Kit.Node("MainCamera", root);
-			cam.tag = "MainCamera";
-			cam.Add<Camera>();
-			cam.Add<MainCamera>();
+			GameObject root = Kit.Node("Splash", active: false);
+			Kit.MainCamera(root);
 			GameObject music = Kit.Node("Music", root);
 			music.Add<AudioSource>();
 			music.Add<MusicFadeInOut>();
-			GameObject services = Kit.Node("Services", root);
-			services.Add<ProfileManager>();
-			services.Add<TGWS>();
-			services.Add<TG_Services>();
-			services.Add<TG_Stats>();
-			services.Add<TG_SubmitStats>();
-			services.Add<TG_UserInfo>();
-			services.Add<HolidayManager>();
+			Kit.Services(root).Add<HolidayManager>();
 			GameObject ui = Kit.Canvas(root, "Canvas").gameObject, holiday = Kit.Ui("Holiday", ui), profile = Kit.Ui("Profile", ui);
 			Animator animator = ui.Add<Animator>();
 			Animator holidayAnimator = holiday.Add<Animator>();

@@ -3,7 +3,6 @@
 // first), alerts, the yes/no pop-up, music, one-shot audio, the web services and SaveLoad last.
 using System;
 using System.Linq;
-using BelbeRia;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;
@@ -41,13 +40,10 @@ namespace Host
 		public static World Build(string scene)
 		{
 			World w = new World { root = Kit.Node(scene, active: false) };
-			GameObject root = w.root, kernel = Kit.Node("Kernel", root), cam = Kit.Node("MainCamera", root);
+			GameObject root = w.root, kernel = Kit.Node("Kernel", root);
 			kernel.Add<Kernel>();
 			Kit.Node("SceneManagementService", kernel).Add<SceneManagementService>();
-			cam.tag = "MainCamera";
-			cam.Add<Camera>();
-			cam.Add<MainCamera>();
-			w.blur = cam.Add<BlurOptimized>(b => b.enabled = false);
+			w.blur = Kit.MainCamera(root).Add<BlurOptimized>(b => b.enabled = false);
 			w.overlay = Kit.Node("OverlayCamera", root).Add<Camera>();
 			Stats stats = w.stats = w.D<Stats>();
 			w.D<Settings>();
@@ -91,13 +87,7 @@ namespace Host
 			music.Add<MusicFadeInOut>();
 			Kit.Node("OneShotAudio", root).Add<OneShotAudio>(o => o.sfxGroup = new AudioMixerGroup());
 
-			GameObject services = Kit.Node("Services", root);
-			services.Add<ProfileManager>();
-			services.Add<TGWS>();
-			services.Add<TG_Services>();
-			services.Add<TG_Stats>();
-			services.Add<TG_SubmitStats>();
-			services.Add<TG_UserInfo>();
+			Kit.Services(root);
 			ngp.saveLoad = w.saveLoad = w.D<SaveLoad>(s =>
 			{
 				s.arena = w.arena; s.heroes = w.heroes; s.goldBank = goldBank; s.skills = w.skills; s.activeAbilities = w.abilities; s.stats = stats;
