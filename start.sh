@@ -3,7 +3,8 @@
 # from standard input; the server stops when the host ends.
 set -e
 cd "$(dirname "$0")"
-dotnet build Game.sln -v q -nologo >&2
+# MSBuild would take PLATFORM (the host's setting) as its own Platform, so the build runs without it.
+env -u PLATFORM dotnet build Game.sln -v q -nologo >&2
 export PORT=${PORT:-5080}
 (cd stubs/Server && exec dotnet bin/Debug/net10.0/Server.dll) & server=$!
 trap 'kill $server' EXIT
