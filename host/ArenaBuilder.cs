@@ -2,8 +2,11 @@
 // rainbow and holiday balls, the scenery, the HUD and its pop-ups (settings, stats, achievements, yes/no, pair device).
 using System;
 using System.Linq;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.Audio;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using S = Settings.Setting_Toggle;
 
@@ -27,6 +30,14 @@ namespace Host
 			go.transform.localScale = V(2, 2, 2);
 			go.Add<BoxCollider>();
 			return go.transform;
+		}
+
+		// An EventTrigger entry as the editor sets it: the event and the method it calls.
+		static void Trigger(EventTrigger trigger, EventTriggerType id, UnityAction call)
+		{
+			EventTrigger.Entry entry = new EventTrigger.Entry { eventID = id };
+			UnityEventTools.AddVoidPersistentListener(entry.callback, call);
+			trigger.triggers.Add(entry);
 		}
 
 		// A pickup prefab: tag, layer 10, the tween that flies it home, its own component.
@@ -176,7 +187,7 @@ namespace Host
 			Kit.Label(icon, "Level");
 			row.Add<AudioSource>();
 			buy.Add<UIButtonHold>();
-			row.Add<UISkill>(s =>
+			UISkill skill = row.Add<UISkill>(s =>
 			{
 				s.textName = Kit.Label(row, "Name"); s.textDPS = Kit.Label(row, "Damage"); s.textLevel = Kit.Label(row, "Level");
 				s.buyButton = buy.GetComponent<Button>(); s.textBuyCaption = Kit.Label(buy, "Caption"); s.textBuyValue = Kit.Label(buy, "Cost");
@@ -184,6 +195,10 @@ namespace Host
 				s.hintsGO = hints; s.textHintNextLevel = Kit.Label(hints, "NextLevel"); s.textHintNextDPS = Kit.Label(hints, "NextDamage");
 				s.audioBuyLevel = Kit.Clip("BuyLevel"); s.audioBuyUpgrade = Kit.Clip("BuyUpgrade"); s.weaponCubesPanel = cubesPanel;
 			});
+			// The buy button's pointer enter and exit show and hide the row's hints.
+			EventTrigger hover = buy.Add<EventTrigger>();
+			Trigger(hover, EventTriggerType.PointerEnter, skill.OnHoverStart);
+			Trigger(hover, EventTriggerType.PointerExit, skill.OnHoverStop);
 			list.Add<UISkillList>(l => { l.skillTemplate = row; l.playerUpgrades = w.skills; l.textTotalPlayerDPS = Kit.Label(list, "TotalDamage"); });
 			GameObject all = B(left, "ActivateAll");
 			all.Add<UIButtonActivateAll>(a => { a.textCaption = Kit.Label(all, "Text"); a.activeAbilities = w.abilities; });

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using Object = UnityEngine.Object;
 
 namespace StandIn
@@ -200,6 +201,7 @@ namespace StandIn
 		static object Remap(object v, Dictionary<Object, Object> map)
 		{
 			if (v is Object o) return map.TryGetValue(o, out Object r) ? r : v;
+			if (v is List<EventTrigger.Entry> entries) return entries.ConvertAll(e => e.Copy(x => Remap(x, map)));
 			Type t = v?.GetType();
 			if (v is Array a && typeof(Object).IsAssignableFrom(t.GetElementType()))
 			{

@@ -84,7 +84,11 @@ namespace Game.Tests
 			Start(pistol: 0, upgrades: 0, more: ",'GoldBank':{'totalGold':'1000'}");
 			string[] row = { "Skill(Clone)/Level", "Skill(Clone)/Damage", "Buy/Caption", "Buy/Cost", "HUD/Gold/Value" };
 			Func<string> shown = () => string.Join("|", row.Select(Play.Shown));
+			Func<string> hint = () => Play.Shown("Hints/NextLevel") + "|" + Play.Shown("Hints/NextDamage");
 			Assert.Equal("LVL 0|DMG 1|BUY|5|1,000", shown());
+			Assert.Equal("|", hint());
+			Play.Do("hover Skill(Clone)/Buy");
+			Assert.Equal("Next Level:\\n|\\n2", hint());
 			Play.Do("click Skill(Clone)/Buy");
 			Assert.Equal("LVL 1|DMG 2|LVL UP|6|995", shown());
 			Play.Do("key H");
@@ -94,6 +98,9 @@ namespace Game.Tests
 			Play.Do("click BuyMultiple");
 			Assert.Equal("xU|Until Upgrade", Play.Shown("BuyMultiple/Label") + "|" + Play.Shown("BuyMultiple/Hint"));
 			Assert.Equal("LVL 7|DMG 8|x3|66|931", shown());
+			Assert.Equal("LVL 10\\n|\\n11", hint());
+			Play.Do("leave Skill(Clone)/Buy");
+			Assert.Equal("|", hint());
 			Play.Do("click Skill(Clone)/Buy");
 			Assert.Equal("LVL 10|DMG 11|LVL UP|87|865", shown());
 			Assert.Contains("Buy [Upgrade]", Play.Do("show"));
