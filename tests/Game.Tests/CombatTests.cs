@@ -177,7 +177,11 @@ namespace Game.Tests
 			Play.Do("wait 6", "click Timeline");
 			Assert.Equal("Time Warp now for 2 Time Cubes", Play.Shown("TimelineSummaryPopUp/Reward"));
 			Assert.Null(Play.Shown("Column1/HighestWave"));
-			Play.Do("click TimeWarp", "wait 2", "click StartWave/Buy", "click StartNewTimeline", "wait 3");
+			Play.Do("click TimeWarp", "wait 2");
+			Assert.Equal("2|Time Cubes\\n10,982.6x DPS", Play.Shown("TimeWarp/HUD/TimeCubes/Count") + "|" + Play.Shown("TimeWarp/HUD/TimeCubes/Hint"));
+			Play.Do("click StartWave/Buy");
+			Assert.Equal("1", Play.Shown("TimeWarp/HUD/TimeCubes/Count"));
+			Play.Do("click StartNewTimeline", "wait 3");
 			Assert.Equal("9 End,10 Prev,11 Current,12 Next,13 Start", Waves());
 			Assert.Equal("1", Play.Shown("HUD/TimeCubes/Count"));
 			Assert.Equal("LVL 0", Play.Shown("Skill(Clone)/Level"));
