@@ -45,9 +45,16 @@ namespace UnityEngine
 		public static int width { get { return 1000; } }
 		public static int height { get { return 600; } }
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
-		public static bool fullScreen { get; internal set; }
+		// The player keeps the window mode in its PlayerPrefs and starts in it again.
+		const string FullscreenKey = "Screenmanager Is Fullscreen mode";
+		static bool? full;
+		public static bool fullScreen { get { return full ??= PlayerPrefs.GetInt(FullscreenKey, 0) == 1; } }
 		public static int sleepTimeout { get; set; }
-		public static void SetResolution(int width, int height, bool fullscreen) { fullScreen = fullscreen; }
+		public static void SetResolution(int width, int height, bool fullscreen)
+		{
+			full = fullscreen;
+			PlayerPrefs.SetInt(FullscreenKey, fullscreen ? 1 : 0);
+		}
 	}
 
 	public struct Resolution

@@ -78,6 +78,19 @@ namespace Game.Tests
 			for (int i = 0; i < shots && Tap("Block(Clone)"); i++) { }
 		}
 
+		/// <summary>The program itself, started afresh on the PlayerPrefs file: types the commands, then quit, and returns what it printed.</summary>
+		public static string Run(string playerPrefsFile, params string[] commands)
+		{
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"") { RedirectStandardInput = true, RedirectStandardOutput = true };
+			info.Environment["PLAYERPREFS_FILE"] = playerPrefsFile;
+			using Process p = Process.Start(info);
+			p.StandardInput.Write(string.Join("\n", commands) + "\nquit\n");
+			p.StandardInput.Close();
+			string output = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			return output;
+		}
+
 		/// <summary>The game-server stand-in on the tests' port, in its own folder, until disposed.</summary>
 		public static IDisposable Server()
 		{

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using Host;
 using StandIn;
@@ -199,6 +200,18 @@ namespace Game.Tests
 			Assert.Equal("60 FPS", Play.Shown("LimitFramerate/Caption"));
 			Assert.Equal("Scientific Numbers", Play.Shown("ScientificNotation/Caption"));
 			Assert.False(Commands.Find("Music").GetComponent<AudioSource>().isPlaying);
+		}
+
+		// A real restart: the program runs again on the PlayerPrefs file it left, in the window mode it had.
+		[Fact]
+		public void TheWindowModeIsThereAgainAtTheNextStart()
+		{
+			string prefs = Path.Combine(Path.GetTempPath(), "game-tests-window-" + Environment.ProcessId + ".json");
+			File.Delete(prefs);
+			string[] fullscreen = { "wait 1", "click Play", "wait 2", "click Settings", "click Fullscreen", "show" };
+			Assert.Contains("Fullscreen/Hint: Windowed", Play.Run(prefs, fullscreen));
+			Assert.Contains("Fullscreen/Hint: Fullscreen", Play.Run(prefs, fullscreen));
+			File.Delete(prefs);
 		}
 
 		[Fact]
