@@ -8,46 +8,46 @@ using UnityStandardAssets.ImageEffects;
 /// </summary>
 public class UIPopUpArtifacts : MonoBehaviour
 {
-	public BlurOptimized blurOptimized;
+    public BlurOptimized blurOptimized;
 
-	public Button buttonClose;
+    public Button buttonClose;
 
-	static UIPopUpArtifacts instance;
+    static UIPopUpArtifacts instance;
 
-	Canvas canvasPopUp;
+    Canvas canvasPopUp;
 
-	void Awake()
-	{
-		instance = this;
-		canvasPopUp = GetComponent<Canvas>();
-		// Starts hidden; ShowPopUp needs this Awake to have run.
-		gameObject.SetActive(false);
+    void Awake()
+    {
+        instance = this;
+        canvasPopUp = GetComponent<Canvas>();
+        // Starts hidden; ShowPopUp needs this Awake to have run.
+        gameObject.SetActive(false);
 
-		buttonClose.onClick.AddListener(Hide);
-	}
+        buttonClose.onClick.AddListener(Hide);
+    }
 
-	public static void ShowPopUp()
-	{
-		instance.Show(true);
-	}
+    public static void ShowPopUp()
+    {
+        instance.Show(true);
+    }
 
-	public static void HidePopUp()
-	{
-		instance.Show(false);
-	}
+    public static void HidePopUp()
+    {
+        instance.Show(false);
+    }
 
-	void Hide()
-	{
-		Show(false);
-	}
+    void Hide()
+    {
+        Show(false);
+    }
 
-	void Show(bool show)
-	{
-		gameObject.SetActive(show);
-		canvasPopUp.enabled = show;
-		if (blurOptimized != null)
-		{
-			blurOptimized.enabled = show;
-		}
-	}
+    void Show(bool show)
+    {
+        gameObject.SetActive(show);
+        canvasPopUp.enabled = show;
+        if (blurOptimized != null)
+        {
+            blurOptimized.enabled = show;
+        }
+    }
 }

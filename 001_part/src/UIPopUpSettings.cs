@@ -8,36 +8,36 @@ using UnityStandardAssets.ImageEffects;
 /// </summary>
 public class UIPopUpSettings : MonoBehaviour
 {
-	public Button buttonClose;
-	public BlurOptimized blurOptimized;
-	public SettingsAdvertising settingsAdvertising;
+    public Button buttonClose;
+    public BlurOptimized blurOptimized;
+    public SettingsAdvertising settingsAdvertising;
 
-	Canvas canvasPopUp;
+    Canvas canvasPopUp;
 
-	void Awake()
-	{
-		canvasPopUp = GetComponent<Canvas>();
-		buttonClose.onClick.AddListener(Hide);
-		SetVisible(false);
-	}
+    void Awake()
+    {
+        canvasPopUp = GetComponent<Canvas>();
+        buttonClose.onClick.AddListener(Hide);
+        SetVisible(false);
+    }
 
-	public void Show()
-	{
-		SetVisible(true);
-		settingsAdvertising.Show();
-	}
+    public void Show()
+    {
+        SetVisible(true);
+        settingsAdvertising.Show();
+    }
 
-	public void Hide()
-	{
-		SetVisible(false);
-	}
+    public void Hide()
+    {
+        SetVisible(false);
+    }
 
-	void SetVisible(bool visible)
-	{
-		canvasPopUp.enabled = visible;
-		if (blurOptimized != null)
-		{
-			blurOptimized.enabled = visible;
-		}
-	}
+    void SetVisible(bool visible)
+    {
+        canvasPopUp.enabled = visible;
+        if (blurOptimized != null)
+        {
+            blurOptimized.enabled = visible;
+        }
+    }
 }
