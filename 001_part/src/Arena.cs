@@ -56,23 +56,80 @@ public class Arena : MonoBehaviour
 		}
 	}
 
-	static double V(Artifact.ArtifactType t) { return Artifacts.GetArtifact(t).GetModValue(); }
-	static double A(WeaponAugment.WeaponAugmentType t) { return WeaponAugments.GetWeaponAugment(t).GetModValue(); }
+	static double V(Artifact.ArtifactType t)
+	{
+		return Artifacts.GetArtifact(t).GetModValue();
+	}
 
-	public static int GetCurArenaIndex() { return instance == null ? 1 : instance.cur; }
-	public static int GetMaxArenaIndex() { return instance == null ? 1 : instance.max; }
-	public static bool IsBossArena() { return GetCurArenaIndex() % 5 == 0; }
-	public static bool IsOnHighestWave() { return GetCurArenaIndex() >= GetMaxArenaIndex(); }
-	public static float GetBossTimeRemaining() { return instance == null ? 0f : Mathf.Max(0f, instance.bossEndTime - Time.time); }
-	public static int GetEnemiesRemaining() { return instance == null ? 0 : (int)V(Artifact.ArtifactType.EnemiesToAdvance) - instance.kills; }
-	public static double GetArenaHP() { return GetArenaHP(GetCurArenaIndex()); }
-	public static double GetArenaHP(int wave) { return 10 * System.Math.Pow(1.15, wave - 1) * (wave % 5 == 0 ? 10 : 1); }
-	public static int GetTimeCubesForWave(int wave) { return Cubes(wave, V(Artifact.ArtifactType.TimeCubeFind)); }
-	public static int GetWeaponCubesForWave(int wave) { return Cubes(wave, A(WeaponAugment.WeaponAugmentType.WeaponCubeFind)); }
-	static int Cubes(int wave, double findPercent) { return (int)((1 + wave / 100) * (100 + findPercent) / 100); }
+	static double A(WeaponAugment.WeaponAugmentType t)
+	{
+		return WeaponAugments.GetWeaponAugment(t).GetModValue();
+	}
 
-	public static void RequestNextArena() { if (instance.cur < instance.max) instance.Move(1); }
-	public static void RequestPrevArena() { if (instance.cur > 1) instance.Move(-1); }
+	public static int GetCurArenaIndex()
+	{
+		return instance == null ? 1 : instance.cur;
+	}
+
+	public static int GetMaxArenaIndex()
+	{
+		return instance == null ? 1 : instance.max;
+	}
+
+	public static bool IsBossArena()
+	{
+		return GetCurArenaIndex() % 5 == 0;
+	}
+
+	public static bool IsOnHighestWave()
+	{
+		return GetCurArenaIndex() >= GetMaxArenaIndex();
+	}
+
+	public static float GetBossTimeRemaining()
+	{
+		return instance == null ? 0f : Mathf.Max(0f, instance.bossEndTime - Time.time);
+	}
+
+	public static int GetEnemiesRemaining()
+	{
+		return instance == null ? 0 : (int)V(Artifact.ArtifactType.EnemiesToAdvance) - instance.kills;
+	}
+
+	public static double GetArenaHP()
+	{
+		return GetArenaHP(GetCurArenaIndex());
+	}
+
+	public static double GetArenaHP(int wave)
+	{
+		return 10 * System.Math.Pow(1.15, wave - 1) * (wave % 5 == 0 ? 10 : 1);
+	}
+
+	public static int GetTimeCubesForWave(int wave)
+	{
+		return Cubes(wave, V(Artifact.ArtifactType.TimeCubeFind));
+	}
+
+	public static int GetWeaponCubesForWave(int wave)
+	{
+		return Cubes(wave, A(WeaponAugment.WeaponAugmentType.WeaponCubeFind));
+	}
+
+	static int Cubes(int wave, double findPercent)
+	{
+		return (int)((1 + wave / 100) * (100 + findPercent) / 100);
+	}
+
+	public static void RequestNextArena()
+	{
+		if (instance.cur < instance.max) instance.Move(1);
+	}
+
+	public static void RequestPrevArena()
+	{
+		if (instance.cur > 1) instance.Move(-1);
+	}
 
 	public static void DoTimeWarp()
 	{
@@ -93,7 +150,10 @@ public class Arena : MonoBehaviour
 		return b.Count == 0 ? null : b[Random.Range(0, b.Count)];
 	}
 
-	internal static void OnBlockKilled(BoxEnemy block, double goldValue) { instance.BlockKilled(block, goldValue); }
+	internal static void OnBlockKilled(BoxEnemy block, double goldValue)
+	{
+		instance.BlockKilled(block, goldValue);
+	}
 
 	void BlockKilled(BoxEnemy block, double goldValue)
 	{

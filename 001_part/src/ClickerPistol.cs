@@ -14,10 +14,25 @@ public class ClickerPistol : ClickerWeapon
 
 	const int hitboxMask = 1 << 9 | 1 << 11;
 
-	protected override string WeaponName() { return "ClickPistol"; }
-	protected override HeroWeapons.WeaponType TargetWeaponType() { return HeroWeapons.WeaponType.PulsePistol; }
-	protected override WeaponAugment.WeaponAugmentType IdleSpeedWeaponAugment() { return WeaponAugment.WeaponAugmentType.ClickPistolIdleSpeed; }
-	protected override WeaponAugment.WeaponAugmentType AutoFireWeaponAugment() { return WeaponAugment.WeaponAugmentType.ClickPistolAutoFire; }
+	protected override string WeaponName()
+	{
+		return "ClickPistol";
+	}
+
+	protected override HeroWeapons.WeaponType TargetWeaponType()
+	{
+		return HeroWeapons.WeaponType.PulsePistol;
+	}
+
+	protected override WeaponAugment.WeaponAugmentType IdleSpeedWeaponAugment()
+	{
+		return WeaponAugment.WeaponAugmentType.ClickPistolIdleSpeed;
+	}
+
+	protected override WeaponAugment.WeaponAugmentType AutoFireWeaponAugment()
+	{
+		return WeaponAugment.WeaponAugmentType.ClickPistolAutoFire;
+	}
 
 	protected override void Awake()
 	{

@@ -59,11 +59,30 @@ public class Heroes : MonoBehaviour
 		return dps;
 	}
 
-	public static double GetGoldFindMultiplier() { return 1; }
-	public static double GetExtraClickDamage() { return 0; }
-	public static double GetCriticalMultiplier() { return 3; }
-	public static float GetCriticalChance() { return 0.05f; }
-	public static double GetUnitedFrontMultiplier() { return 1; }
+	public static double GetGoldFindMultiplier()
+	{
+		return 1;
+	}
+
+	public static double GetExtraClickDamage()
+	{
+		return 0;
+	}
+
+	public static double GetCriticalMultiplier()
+	{
+		return 3;
+	}
+
+	public static float GetCriticalChance()
+	{
+		return 0.05f;
+	}
+
+	public static double GetUnitedFrontMultiplier()
+	{
+		return 1;
+	}
 
 	public static void DoTimeWarp()
 	{

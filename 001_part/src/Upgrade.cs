@@ -42,5 +42,8 @@ public class Upgrade
 		available = !purchased;
 	}
 
-	public bool IsPurchased() { return purchased; }
+	public bool IsPurchased()
+	{
+		return purchased;
+	}
 }

@@ -16,9 +16,23 @@ namespace BelbeRia {
 		public static bool IsPaired { get; private set; }
 		public static bool IsConnected { get; private set; }
 
-		public static TG_SubmitStats SubmitStats { get { return instance.submitStats; } }
-		public static TG_UserInfo UserInfo { get { return instance.userInfo; } }
-		public static TG_Stats Stats { get { return instance.stats; } }
+		public static TG_SubmitStats SubmitStats {
+			get {
+				return instance.submitStats;
+			}
+		}
+
+		public static TG_UserInfo UserInfo {
+			get {
+				return instance.userInfo;
+			}
+		}
+
+		public static TG_Stats Stats {
+			get {
+				return instance.stats;
+			}
+		}
 
 		static TG_Services instance;
 		TG_SubmitStats submitStats;
