@@ -8,10 +8,13 @@ using UnityEngine.Events;
 /// </summary>
 public class Arena : MonoBehaviour
 {
-	public static UnityEvent onNextArena = new UnityEvent(), onPrevArena = new UnityEvent(),
-		onMajorBossSpawned = new UnityEvent(), onMajorBossDestroyed = new UnityEvent(),
-		onMiniBossSpawned = new UnityEvent(), onMiniBossDestroyed = new UnityEvent(),
-		onEnemySpawned = new UnityEvent();
+	public static UnityEvent onNextArena = new UnityEvent();
+	public static UnityEvent onPrevArena = new UnityEvent();
+	public static UnityEvent onMajorBossSpawned = new UnityEvent();
+	public static UnityEvent onMajorBossDestroyed = new UnityEvent();
+	public static UnityEvent onMiniBossSpawned = new UnityEvent();
+	public static UnityEvent onMiniBossDestroyed = new UnityEvent();
+	public static UnityEvent onEnemySpawned = new UnityEvent();
 
 	// Left null in the TimeWarp scene: no enemy is shown there.
 	public GameObject blockPrefab;
@@ -24,12 +27,18 @@ public class Arena : MonoBehaviour
 	// Share of the enemy's health per BoxEnemy.BlockColor.
 	static float[] weights = { 1f, 2f, 4f, 3f };
 
-	int cur = 1, max = 1, kills;
+	int cur = 1;
+	int max = 1;
+	int kills;
 	bool isBoss;
 	float bossEndTime;
 	List<BoxEnemy> blocks = new List<BoxEnemy>();
 	RollingCount rollingCount = new RollingCount();
-	Stats.Stat statMaxArena, statTimelineMaxWave, statTimelineCurrentWavesPerHour, statTimelineMaxWavesPerHour, statMaxWavesPerHour;
+	Stats.Stat statMaxArena;
+	Stats.Stat statTimelineMaxWave;
+	Stats.Stat statTimelineCurrentWavesPerHour;
+	Stats.Stat statTimelineMaxWavesPerHour;
+	Stats.Stat statMaxWavesPerHour;
 
 	void Awake()
 	{
@@ -56,12 +65,12 @@ public class Arena : MonoBehaviour
 		}
 	}
 
-	static double V(Artifact.ArtifactType t)
+	static double ArtifactModValue(Artifact.ArtifactType t)
 	{
 		return Artifacts.GetArtifact(t).GetModValue();
 	}
 
-	static double A(WeaponAugment.WeaponAugmentType t)
+	static double WeaponAugmentModValue(WeaponAugment.WeaponAugmentType t)
 	{
 		return WeaponAugments.GetWeaponAugment(t).GetModValue();
 	}
@@ -93,7 +102,7 @@ public class Arena : MonoBehaviour
 
 	public static int GetEnemiesRemaining()
 	{
-		return instance == null ? 0 : (int)V(Artifact.ArtifactType.EnemiesToAdvance) - instance.kills;
+		return instance == null ? 0 : (int)ArtifactModValue(Artifact.ArtifactType.EnemiesToAdvance) - instance.kills;
 	}
 
 	public static double GetArenaHP()
@@ -108,12 +117,12 @@ public class Arena : MonoBehaviour
 
 	public static int GetTimeCubesForWave(int wave)
 	{
-		return Cubes(wave, V(Artifact.ArtifactType.TimeCubeFind));
+		return Cubes(wave, ArtifactModValue(Artifact.ArtifactType.TimeCubeFind));
 	}
 
 	public static int GetWeaponCubesForWave(int wave)
 	{
-		return Cubes(wave, A(WeaponAugment.WeaponAugmentType.WeaponCubeFind));
+		return Cubes(wave, WeaponAugmentModValue(WeaponAugment.WeaponAugmentType.WeaponCubeFind));
 	}
 
 	static int Cubes(int wave, double findPercent)
@@ -136,7 +145,7 @@ public class Arena : MonoBehaviour
 		Arena a = instance;
 		a.Clear();
 		a.kills = 0;
-		a.cur = a.max = (int)V(Artifact.ArtifactType.StartWave);
+		a.cur = a.max = (int)ArtifactModValue(Artifact.ArtifactType.StartWave);
 		a.rollingCount = new RollingCount();
 		a.statTimelineMaxWave.value = 0;
 		a.statTimelineCurrentWavesPerHour.value = 0;
@@ -168,14 +177,14 @@ public class Arena : MonoBehaviour
 		if (isBoss)
 		{
 			(cur % 10 == 0 ? onMajorBossDestroyed : onMiniBossDestroyed).Invoke();
-			if (cur >= 100 && Random.value * 100 < V(Artifact.ArtifactType.TimeCubeChance))
+			if (cur >= 100 && Random.value * 100 < ArtifactModValue(Artifact.ArtifactType.TimeCubeChance))
 			{
 				int n = GetTimeCubesForWave(cur);
 				for (int i = 0; i < n; i++)
 					Drop(timeCubePrefab, p).GetComponent<TimeCube>().timeCubeValue = 1;
 				NewGamePlus.StatTrackTimeCubes(n);
 			}
-			if (cur > A(WeaponAugment.WeaponAugmentType.WeaponCubeStartWave) && Random.value * 100 < A(WeaponAugment.WeaponAugmentType.WeaponCubeChance))
+			if (cur > WeaponAugmentModValue(WeaponAugment.WeaponAugmentType.WeaponCubeStartWave) && Random.value * 100 < WeaponAugmentModValue(WeaponAugment.WeaponAugmentType.WeaponCubeChance))
 			{
 				int n = GetWeaponCubesForWave(cur);
 				for (int i = 0; i < n; i++)
@@ -185,7 +194,7 @@ public class Arena : MonoBehaviour
 		}
 
 		// Only the highest wave advances: after its boss, or after enough kills.
-		if (cur >= max && (isBoss || ++kills >= (int)V(Artifact.ArtifactType.EnemiesToAdvance)))
+		if (cur >= max && (isBoss || ++kills >= (int)ArtifactModValue(Artifact.ArtifactType.EnemiesToAdvance)))
 		{
 			kills = 0;
 			max++;
@@ -224,9 +233,9 @@ public class Arena : MonoBehaviour
 		if (blockPrefab == null)
 			return;
 		isBoss = IsBossArena();
-		bossEndTime = Time.time + (float)V(Artifact.ArtifactType.BossTimer);
+		bossEndTime = Time.time + (float)ArtifactModValue(Artifact.ArtifactType.BossTimer);
 		int cols = isBoss ? 4 : 3, rows = isBoss ? 3 : 2, n = cols * rows;
-		int rainbow = Random.value * 100 < V(Artifact.ArtifactType.RainbowEnemyChance) ? Random.Range(0, n) : -1;
+		int rainbow = Random.value * 100 < ArtifactModValue(Artifact.ArtifactType.RainbowEnemyChance) ? Random.Range(0, n) : -1;
 		BoxEnemy.BlockColor[] colors = new BoxEnemy.BlockColor[n];
 		float sum = 0;
 		for (int i = 0; i < n; i++)
