@@ -163,14 +163,4 @@ public class UIWeaponAugment :
         activeHintGO = hintGO;
         activeHintGO.SetActive(true);
     }
-
-    public void OnPointerEnter(PointerEventData eventData)
-    {
-        hintGO.SetActive(true);
-    }
-
-    public void OnPointerExit(PointerEventData eventData)
-    {
-        hintGO.SetActive(false);
-    }
 }
