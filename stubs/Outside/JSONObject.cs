@@ -66,10 +66,8 @@ public class JSONObject : IEnumerable
 	}
 	public void AddField(string name, string val) { AddField(name, Str(val)); }
 	public void AddField(string name, int val) { AddField(name, new JSONObject(val)); }
-	public void AddField(string name, long val) { AddField(name, new JSONObject(val)); }
 	// Through the float's shortest text, so 0.1f prints as 0.1.
 	public void AddField(string name, float val) { AddField(name, new JSONObject(double.Parse(val.ToString(CultureInfo.InvariantCulture), CultureInfo.InvariantCulture))); }
-	public void AddField(string name, bool val) { AddField(name, new JSONObject(Type.BOOL) { b = val }); }
 
 	public IEnumerator GetEnumerator() { return list.GetEnumerator(); }
 

@@ -48,7 +48,6 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { T[] a = go.GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default; }
-		public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
 
 		// Activation: Awake once, then OnEnable when enabled.
 		internal void On()

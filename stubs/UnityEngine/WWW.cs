@@ -47,7 +47,6 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public byte[] bytes { get; private set; } = new byte[0];
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
-		public bool isDone { get { return true; } }
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 	}
 
