@@ -17,7 +17,8 @@ namespace UnityEngine.Events
 		{
 			foreach (UnityAction a in persistentCalls) to.persistentCalls.Add((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), remap(a.Target), a.Method));
 		}
-		protected void InvokePersistentCalls() { foreach (UnityAction a in persistentCalls.ToArray()) if (!(a.Target is Object o && o == null)) a(); }
+		// Only a scene builder adds these, never a call, so no snapshot is taken.
+		protected void InvokePersistentCalls() { foreach (UnityAction a in persistentCalls) if (!(a.Target is Object o && o == null)) a(); }
 		protected void Add(Delegate call) { calls.Add(call); }
 		protected void Remove(Delegate call) { calls.RemoveAll(c => c.Equals(call)); }
 		// A snapshot taken before the first call, in add order, skipping listeners of destroyed objects.
