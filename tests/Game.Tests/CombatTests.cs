@@ -16,7 +16,10 @@ namespace Game.Tests
 				+ pistol + ",'curPurchasedUpgrades':" + upgrades + "}]}" + more + "}").Replace('\'', '"'));
 		}
 
-		static double Stat(string name) { return Stats.Instance.GetStat(name).value; }
+		static double Stat(string name)
+		{
+			return Stats.Instance.GetStat(name).value;
+		}
 
 		// The screen positions ("x y") of the live blocks.
 		static string[] Blocks()
@@ -37,7 +40,10 @@ namespace Game.Tests
 			return string.Join(",", ActiveAbilities.GetAbilities().Take(n).Select(a => a.GetState()));
 		}
 
-		static string Ticks(int seconds) { return "'" + DateTime.Now.AddSeconds(seconds).Ticks + "'"; }
+		static string Ticks(int seconds)
+		{
+			return "'" + DateTime.Now.AddSeconds(seconds).Ticks + "'";
+		}
 
 		[Fact]
 		public void ShotBlocksDropGoldThatReachesTheBankAndTheHud()

@@ -111,8 +111,15 @@ namespace Game.Tests
 		sealed class Stop : IDisposable
 		{
 			readonly Process p;
-			public Stop(Process p) { this.p = p; }
-			public void Dispose() { p.Kill(); p.WaitForExit(); }
+			public Stop(Process p)
+			{
+				this.p = p;
+			}
+			public void Dispose()
+			{
+				p.Kill();
+				p.WaitForExit();
+			}
 		}
 	}
 }

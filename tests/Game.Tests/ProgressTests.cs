@@ -20,7 +20,10 @@ namespace Game.Tests
 			Engine.Run(1);
 		}
 
-		static string Stored() { return ProfileManager.LoadGame(); }
+		static string Stored()
+		{
+			return ProfileManager.LoadGame();
+		}
 
 		// The time the program was away: the stored save's time moves back by it.
 		static void Away(TimeSpan t)

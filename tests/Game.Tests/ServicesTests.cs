@@ -46,7 +46,10 @@ namespace Game.Tests
 			return l;
 		}
 
-		static void Today(int month, int day, int second = 0) { now = new DateTimeOffset(new DateTime(2024, month, day).AddSeconds(second)).ToUnixTimeSeconds(); }
+		static void Today(int month, int day, int second = 0)
+		{
+			now = new DateTimeOffset(new DateTime(2024, month, day).AddSeconds(second)).ToUnixTimeSeconds();
+		}
 
 		[Fact]
 		public void AchievementUnlocksFromStatsWithAlertListAndReward()
