@@ -19,9 +19,10 @@ public class SettingsAdvertising : MonoBehaviour {
 	}
 
 	public void Show () {
-		watchAdText.gameObject.SetActive(false);
-		noAdsAvailableText.gameObject.SetActive(false);
-		playAdButton.gameObject.SetActive(false);
+		bool adReady = UnityAdsHelper.IsReady();
+		watchAdText.gameObject.SetActive(adReady);
+		noAdsAvailableText.gameObject.SetActive(!adReady);
+		playAdButton.gameObject.SetActive(adReady);
 	}
 
 	private void OnClickPlayAdButton () {

@@ -172,6 +172,8 @@ namespace Game.Tests
 		{
 			Play.Start("Arena", """{"Stats":{"Total Gold":"1500000"}}""");
 			Play.Do("click Settings", "click Stats", "wait 5");
+			Assert.Equal("No ads available", Play.Shown("Advertising/NoAds"));
+			Assert.Null(Play.Shown("Advertising/PlayAd/Text"));
 			Assert.Contains("Total Gold Collected: <color=#fff>1.50M", Play.Shown("StatsPanel/List"));
 			Play.Do("click ScientificNotation", "wait 5");
 			Assert.Equal("Scientific Numbers", Play.Shown("ScientificNotation/Caption"));
