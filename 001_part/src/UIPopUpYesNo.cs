@@ -4,8 +4,8 @@ using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 
 /// <summary>
-/// Modal yes/no pop-up with one static instance; the handler is called once with the answer and
-/// then cleared.
+/// Modal yes/no pop-up with one static instance; the handler is cleared and then called once with
+/// the answer.
 /// </summary>
 public class UIPopUpYesNo : MonoBehaviour
 {
@@ -46,12 +46,13 @@ public class UIPopUpYesNo : MonoBehaviour
 			gameObject.SetActive (false);
 		}
 
-        // Clearing the handler after the call stops a second click from reporting the answer
-        // twice.
+        // Clearing the handler before the call stops a second click from reporting the answer
+        // twice and keeps a handler that the call itself sets for a new pop-up.
         if (popUpHandler != null)
         {
-            popUpHandler(true);
+            PopUpHandler handler = popUpHandler;
             popUpHandler = null;
+            handler(true);
         }        
     }
 
@@ -61,13 +62,14 @@ public class UIPopUpYesNo : MonoBehaviour
 		blurOptimized.enabled = false;
 		canvasWaveHP.enabled = true;
 
+		gameObject.SetActive(false);
+
         if (popUpHandler != null)
         {
-            popUpHandler(false);
+            PopUpHandler handler = popUpHandler;
             popUpHandler = null;
+            handler(false);
         }
-
-		gameObject.SetActive(false);
     }
 
     public static void ShowPopUp(string message, PopUpHandler popUpHandler)
