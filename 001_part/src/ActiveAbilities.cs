@@ -378,6 +378,13 @@ public class ActiveAbilities : MonoBehaviour {
 		Recalculate();
 	}
 
+	void OnDestroy() {
+		Arena.onMajorBossDestroyed.RemoveListener(OnMajorBossDestroyed);
+		Arena.onMiniBossDestroyed.RemoveListener(OnMiniBossDestroyed);
+		Arena.onEnemySpawned.RemoveListener(OnEnemySpawned);
+		Artifacts.onArtifactChanged.RemoveListener(OnArtifactChanged);
+	}
+
 	void OnArtifactChanged() {
 		Recalculate();
 	}

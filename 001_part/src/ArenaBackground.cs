@@ -63,6 +63,17 @@ public class ArenaBackground : MonoBehaviour
         OnArenaChanged();
     }
 
+    void OnDestroy()
+    {
+        // The events are static and outlive the scene, so the listeners go with this object.
+        Arena.onNextArena.RemoveListener(OnArenaChanged);
+        Arena.onPrevArena.RemoveListener(OnArenaChanged);
+
+        Arena.onMajorBossDestroyed.RemoveListener(OnMajorBossDestroyed);
+
+        ClickerPistol.onCriticalHit.RemoveListener(OnCriticalHit);
+    }
+
     void OnArenaChanged()
     {
         // Groups arenas in tens, counting from arena 1: arenas 1-10 give 0, 11-20 give 1, 21-30

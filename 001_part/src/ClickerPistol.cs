@@ -40,6 +40,11 @@ public class ClickerPistol : ClickerWeapon
 		HeroWeapons.onTargetChanged.AddListener(OnTargetChanged);
 	}
 
+	void OnDestroy()
+	{
+		HeroWeapons.onTargetChanged.RemoveListener(OnTargetChanged);
+	}
+
 	protected override void Shoot()
 	{
 		// Hidden (UIButtonIdleMode's Disabled mode): no shots.

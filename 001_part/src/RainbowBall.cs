@@ -49,6 +49,10 @@ public class RainbowBall : MonoBehaviour {
 		CheckIfAdRewardIsOwed();
 	}
 
+	private void OnDestroy () {
+		Heroes.onHeroesChanged.RemoveListener(OnHeroesChanged);
+	}
+
 	private void CheckIfAdRewardIsOwed () {
 		if (PlayerPrefs.GetInt("AdPlayed", 0) == 1) {
 			OnAdComplete();

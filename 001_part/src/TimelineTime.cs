@@ -32,6 +32,11 @@ public class TimelineTime : MonoBehaviour
 		}
 	}
 
+	void OnDestroy()
+	{
+		Arena.onNextArena.RemoveListener(OnNextArena);
+	}
+
 	double GetCurrentTimelineTime()
 	{
 		// Run time is measured on the wall clock, so it keeps counting while the game is closed.

@@ -37,6 +37,15 @@ public class UIAlerts : MonoBehaviour
         Achievements.onAchievementUnlocked.AddListener(OnAchievementUnlocked);
     }
 
+    private void OnDestroy()
+    {
+        Arena.onMajorBossSpawned.RemoveListener(onMajorBossSpawned);
+        Arena.onMajorBossDestroyed.RemoveListener(OnMajorBossDestroyed);
+        Arena.onMiniBossSpawned.RemoveListener(OnMiniBossSpawned);
+        Arena.onMiniBossDestroyed.RemoveListener(OnMiniBossDestroyed);
+        Achievements.onAchievementUnlocked.RemoveListener(OnAchievementUnlocked);
+    }
+
     public static void ShowAlert(string heading, string message)
     {
         instance.QueueMessage(heading, message, "Normal", instance.audioAchievement, null);

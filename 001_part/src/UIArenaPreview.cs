@@ -41,6 +41,12 @@ public class UIArenaPreview : MonoBehaviour
         Arena.onPrevArena.AddListener(OnPrevArena);
     }
 
+    void OnDestroy()
+    {
+        Arena.onNextArena.RemoveListener(OnNextArena);
+        Arena.onPrevArena.RemoveListener(OnPrevArena);
+    }
+
     void OnClicked()
     {
         if (curState == PreviewState.Prev)

@@ -28,6 +28,12 @@ public class UIArenaPreviewList : MonoBehaviour
         Arena.onPrevArena.AddListener(OnPrevArena);
     }
 
+    void OnDestroy()
+    {
+        Arena.onNextArena.RemoveListener(OnNextArena);
+        Arena.onPrevArena.RemoveListener(OnPrevArena);
+    }
+
     void CreateArenaPreview(int arenaNumber, UIArenaPreview.PreviewState state)
     {
         arenaPreviewTemplate.SetActive(true);

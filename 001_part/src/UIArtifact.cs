@@ -44,6 +44,11 @@ public class UIArtifact :
 
         Refresh();
     }
+
+    void OnDestroy()
+    {
+        Artifacts.onBuyModeChanged.RemoveListener(OnBuyModeChanged);
+    }
     void OnBuyModeChanged()
     {
         mobileBuyText.text = Artifacts.IsBuyMode() ? "Buy" : "Sell";

@@ -48,6 +48,11 @@ public class UIButtonIdleMode : MonoBehaviour
         clickWeapon.onWeaponUnlocked.AddListener(OnWeaponUnlocked);
         Heroes.onHeroesChanged.AddListener(OnHeroesChanged);
 	}
+
+    void OnDestroy()
+    {
+        Heroes.onHeroesChanged.RemoveListener(OnHeroesChanged);
+    }
 	
     void Start()
     {

@@ -31,6 +31,17 @@ public class UISkill : MonoBehaviour
         RefreshWeaponCubePanel();
     }
 
+    void OnDestroy()
+    {
+        Heroes.onHeroesChanged.RemoveListener(OnHeroesChanged);
+        GoldBank.onGoldChanged.RemoveListener(OnGoldChanged);
+        // The template row is never given a skill.
+        if (skill != null)
+        {
+            skill.onSkillChanged.RemoveListener(OnSkillChanged);
+        }
+    }
+
     /// <summary>
     /// Must be called once per row; listeners are added here, so a second call would register them
     /// twice.

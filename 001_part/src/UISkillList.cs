@@ -28,6 +28,11 @@ public class UISkillList : MonoBehaviour
         OnSkillChanged();
         Heroes.onHeroesChanged.AddListener(OnHeroesChanged);
     }
+
+    void OnDestroy()
+    {
+        Heroes.onHeroesChanged.RemoveListener(OnHeroesChanged);
+    }
     
     void OnSkillChanged()
     {        

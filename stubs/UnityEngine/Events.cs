@@ -54,6 +54,7 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
+		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
 		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Live()) a(arg0, arg1); }
 	}
 }
