@@ -169,11 +169,12 @@ public class ActiveAbilities : MonoBehaviour {
 				durationSeconds = 0;
 			}
 			rechargeSeconds = Mathf.FloorToInt(baseRechargeSeconds * rechargeMod);
-			// This caps a pending recharge at the new full recharge length, so a lower rechargeMod
-			// shortens a cooldown that is already running. A higher rechargeMod never lengthens
-			// one.
-			if(rechargedTime > Time.time + rechargeSeconds) {
-				rechargedTime = Time.time + rechargeSeconds;
+			// This caps a pending recharge at the new full recharge length, counted from the end of
+			// an active period, so a lower rechargeMod shortens a cooldown that is already running.
+			// A higher rechargeMod never lengthens one.
+			float rechargeStart = Mathf.Max(Time.time, deactivateTime);
+			if(rechargedTime > rechargeStart + rechargeSeconds) {
+				rechargedTime = rechargeStart + rechargeSeconds;
 			}
 		}
 

@@ -63,9 +63,6 @@ public class UIStats : MonoBehaviour
         {            
             string stateStr = string.Format("\n{0}: <color=#fff>{1}</color>", stat.name, ClickerUtils.FormatValue(stat.value));
             statsListStr += stateStr;            
-            // The text is set inside the loop, so with no stats the list is never assigned and
-            // keeps its previous text.
-            textStatsList.text = statsListStr;
             statsCount++;
             // The check runs after adding, so at most 25 stats are listed.
             if (statsCount > 24)
@@ -73,5 +70,6 @@ public class UIStats : MonoBehaviour
                 break;
             }
         }        
+        textStatsList.text = statsListStr;
     }
 }
