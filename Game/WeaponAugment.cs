@@ -118,7 +118,7 @@ public class WeaponAugment
 	{
 		// Indexed by the enum value; entries 0..19 must all be filled because Start and
 		// GetModValue read every slot.
-		dataList = new Data[20];
+		dataList = new Data[(int)WeaponAugmentType.Total];
 		totalTotal = 0uL;
 		Data data = new Data();
 		data.maxLevel = 1u;
@@ -334,7 +334,7 @@ public class WeaponAugment
 		RecalculateDependentUpgradeIsOwned();
 		// Subscribes to every augment that lists this one as a prerequisite, so selling protection
 		// tracks whether any of them is owned.
-		for (int j = 0; j < 20; j++)
+		for (int j = 0; j < dataList.Length; j++)
 		{
 			WeaponAugment weaponAugment = WeaponAugments.GetWeaponAugment((WeaponAugmentType)j);
 			if (weaponAugment.RequiresWeaponAugment(weaponAugmentType))
@@ -376,11 +376,11 @@ public class WeaponAugment
 		}
 		// Example for index 4: curve at level 25 is ceil(1.324^25*2) and t runs 0 at level 25 to 1
 		// at level 39 (maxLevel-1), the last purchasable level, reaching 12000.
-		double num = GetMultiplierCost(data, data.bendStartLevel);
+		double bendStartCost = GetMultiplierCost(data, data.bendStartLevel);
 		// The float lerp loses precision for large costs before the result is rounded.
 		float t = (float)(checkLevel - data.bendStartLevel) / ((float)(data.maxLevel - data.bendStartLevel) - 1f);
-		ulong num2 = (ulong)Mathf.Lerp((float)num, data.bendEndCost, t);
-		return GetRoundULong(num2);
+		ulong bentCost = (ulong)Mathf.Lerp((float)bendStartCost, data.bendEndCost, t);
+		return GetRoundULong(bentCost);
 	}
 
 	public ulong GetSellUpgradeValue()
@@ -395,7 +395,7 @@ public class WeaponAugment
 
 	private ulong GetMultiplierCost(Data data, uint checkLevel)
 	{
-		return (ulong)Math.Ceiling(Math.Pow(data.curveMultiplier, checkLevel) * (double)data.startingCost);
+		return (ulong)Math.Ceiling(Math.Pow(data.curveMultiplier, checkLevel) * data.startingCost);
 	}
 
 	/// <summary>
@@ -405,14 +405,14 @@ public class WeaponAugment
 	/// </summary>
 	private ulong GetRoundULong(ulong value)
 	{
-		int num = (int)Math.Ceiling(Math.Log10((double)value));
-		switch (num)
+		int magnitude = (int)Math.Ceiling(Math.Log10(value));
+		switch (magnitude)
 		{
 		case 3:
 		case 4:
 			return value / 10 * 10;
 		default:
-			if (num > 4)
+			if (magnitude > 4)
 			{
 				return value / 100 * 100;
 			}
@@ -434,7 +434,7 @@ public class WeaponAugment
 		{
 			return dataList[(int)weaponAugmentType].customModValue(dataList[(int)weaponAugmentType], checkLevel);
 		}
-		return dataList[(int)weaponAugmentType].baseValue + dataList[(int)weaponAugmentType].incValue * (double)checkLevel;
+		return dataList[(int)weaponAugmentType].baseValue + dataList[(int)weaponAugmentType].incValue * checkLevel;
 	}
 
 	public uint GetLevel()
@@ -521,9 +521,9 @@ public class WeaponAugment
 	{
 		// Listeners fire only when the flag actually flips, keeping change events from cascading
 		// endlessly between linked augments.
-		bool flag = dependentUpgradeIsOwned;
+		bool wasOwned = dependentUpgradeIsOwned;
 		dependentUpgradeIsOwned = false;
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < dataList.Length; i++)
 		{
 			WeaponAugment weaponAugment = WeaponAugments.GetWeaponAugment((WeaponAugmentType)i);
 			if (weaponAugment.RequiresWeaponAugment(weaponAugmentType) && weaponAugment.GetLevel() > 0)
@@ -532,7 +532,7 @@ public class WeaponAugment
 				break;
 			}
 		}
-		if (flag != dependentUpgradeIsOwned)
+		if (wasOwned != dependentUpgradeIsOwned)
 		{
 			onWeaponAugmentChanged.Invoke();
 		}
@@ -540,10 +540,10 @@ public class WeaponAugment
 
 	public bool RequiresWeaponAugment(WeaponAugmentType dependentWeaponAugmentType)
 	{
-		WeaponAugmentType[] array = dataList[(int)weaponAugmentType].requires;
-		for (int i = 0; i < array.Length; i++)
+		WeaponAugmentType[] requires = dataList[(int)weaponAugmentType].requires;
+		for (int i = 0; i < requires.Length; i++)
 		{
-			if (array[i] == dependentWeaponAugmentType)
+			if (requires[i] == dependentWeaponAugmentType)
 			{
 				return true;
 			}
@@ -583,7 +583,7 @@ public class WeaponAugment
 
 	private void RecalculateIsLocked()
 	{
-		bool flag = isLocked;
+		bool wasLocked = isLocked;
 		isLocked = true;
 		Data data = dataList[(int)weaponAugmentType];
 		if (data.requires.Length == 0)
@@ -592,18 +592,18 @@ public class WeaponAugment
 		}
 		else
 		{
-			int num = 0;
+			int ownedCount = 0;
 			for (int i = 0; i < data.requires.Length; i++)
 			{
 				WeaponAugmentType type = data.requires[i];
 				if (WeaponAugments.GetWeaponAugment(type).GetLevel() > 0)
 				{
-					num++;
+					ownedCount++;
 				}
 			}
-			isLocked = num < data.requires.Length;
+			isLocked = ownedCount < data.requires.Length;
 		}
-		if (flag != isLocked)
+		if (wasLocked != isLocked)
 		{
 			onWeaponAugmentChanged.Invoke();
 		}
@@ -611,11 +611,11 @@ public class WeaponAugment
 
 	public JSONObject ToJson()
 	{
-		JSONObject jSONObject = new JSONObject();
-		jSONObject.AddField("weaponAugmentType", (int)weaponAugmentType);
+		JSONObject json = new JSONObject();
+		json.AddField("weaponAugmentType", (int)weaponAugmentType);
 		// Stored as a float because the JSON number type is a float.
-		jSONObject.AddField("level", (float)(uint)level);
-		return jSONObject;
+		json.AddField("level", (float)(uint)level);
+		return json;
 	}
 
 	/// <summary>

@@ -22,7 +22,7 @@ public class WeaponAugments : MonoBehaviour
 	private void Awake()
 	{
 		instance = this;
-		weaponAugments = new WeaponAugment[20];
+		weaponAugments = new WeaponAugment[(int)WeaponAugment.WeaponAugmentType.Total];
 		for (int i = 0; i < weaponAugments.Length; i++)
 		{
 			weaponAugments[i] = new WeaponAugment((WeaponAugment.WeaponAugmentType)i);
@@ -45,16 +45,15 @@ public class WeaponAugments : MonoBehaviour
 	/// </summary>
 	public static ulong GetTotalSpentWeaponCubes()
 	{
-		ulong num = 0uL;
-		WeaponAugment[] array = instance.weaponAugments;
-		foreach (WeaponAugment weaponAugment in array)
+		ulong totalSpent = 0;
+		foreach (WeaponAugment weaponAugment in instance.weaponAugments)
 		{
-			for (uint num2 = 0u; num2 < weaponAugment.GetLevel() && num2 < weaponAugment.GetMaxLevel(); num2++)
+			for (uint level = 0u; level < weaponAugment.GetLevel() && level < weaponAugment.GetMaxLevel(); level++)
 			{
-				num += weaponAugment.GetUpgradeCost(num2);
+				totalSpent += weaponAugment.GetUpgradeCost(level);
 			}
 		}
-		return num;
+		return totalSpent;
 	}
 
 	public static void SetBuyMode(bool newIsBuyMode)
@@ -70,26 +69,26 @@ public class WeaponAugments : MonoBehaviour
 
 	public JSONObject ToJson()
 	{
-		JSONObject jSONObject = new JSONObject();
-		JSONObject jSONObject2 = new JSONObject(JSONObject.Type.ARRAY);
-		jSONObject.AddField("WeaponAugments", jSONObject2);
+		JSONObject json = new JSONObject();
+		JSONObject augmentsJson = new JSONObject(JSONObject.Type.ARRAY);
+		json.AddField("WeaponAugments", augmentsJson);
 		for (int i = 0; i < weaponAugments.Length; i++)
 		{
-			jSONObject2.Add(weaponAugments[i].ToJson());
+			augmentsJson.Add(weaponAugments[i].ToJson());
 		}
-		return jSONObject;
+		return json;
 	}
 
 	public void FromJson(JSONObject json)
 	{
 		if (json.HasField("WeaponAugments"))
 		{
-			JSONObject jSONObject = json["WeaponAugments"];
+			JSONObject augmentsJson = json["WeaponAugments"];
 			// Entries beyond the twenty known types are ignored; each entry overwrites its own
 			// type field from the save.
-			for (int i = 0; i < jSONObject.Count && i < 20; i++)
+			for (int i = 0; i < augmentsJson.Count && i < weaponAugments.Length; i++)
 			{
-				weaponAugments[i].FromJson(jSONObject[i]);
+				weaponAugments[i].FromJson(augmentsJson[i]);
 			}
 		}
 	}

@@ -106,9 +106,9 @@ public class WeaponCubeBank : MonoBehaviour
 
 	public JSONObject ToJson()
 	{
-		JSONObject jSONObject = new JSONObject();
-		jSONObject.AddField("totalWeaponCubes", totalWeaponCubes.ToString());
-		return jSONObject;
+		JSONObject json = new JSONObject();
+		json.AddField("totalWeaponCubes", totalWeaponCubes.ToString());
+		return json;
 	}
 
 	/// <summary>
@@ -122,33 +122,33 @@ public class WeaponCubeBank : MonoBehaviour
 		// current level, one at a time, until the books balance or nothing is owned.
 		while ((ulong)totalWeaponCubes < WeaponAugments.GetTotalSpentWeaponCubes())
 		{
-			WeaponAugment weaponAugment = null;
-			ulong num = 0uL;
+			WeaponAugment costliest = null;
+			ulong highestCost = 0;
 			// Starts after Unknown, which has no cost to strip.
 			for (WeaponAugment.WeaponAugmentType weaponAugmentType = WeaponAugment.WeaponAugmentType.ClickLauncherUnlock; weaponAugmentType < WeaponAugment.WeaponAugmentType.Total; weaponAugmentType++)
 			{
-				WeaponAugment weaponAugment2 = WeaponAugments.GetWeaponAugment(weaponAugmentType);
-				if (weaponAugment2.GetLevel() == 0)
+				WeaponAugment weaponAugment = WeaponAugments.GetWeaponAugment(weaponAugmentType);
+				if (weaponAugment.GetLevel() == 0)
 				{
 					continue;
 				}
-				ulong upgradeCost = weaponAugment2.GetUpgradeCost(weaponAugment2.GetLevel() - 1);
-				if (weaponAugment == null)
+				ulong upgradeCost = weaponAugment.GetUpgradeCost(weaponAugment.GetLevel() - 1);
+				if (costliest == null)
 				{
-					weaponAugment = weaponAugment2;
-					num = upgradeCost;
+					costliest = weaponAugment;
+					highestCost = upgradeCost;
 				}
-				else if (upgradeCost > num)
+				else if (upgradeCost > highestCost)
 				{
-					weaponAugment = weaponAugment2;
-					num = upgradeCost;
+					costliest = weaponAugment;
+					highestCost = upgradeCost;
 				}
 			}
-			if (weaponAugment == null)
+			if (costliest == null)
 			{
 				break;
 			}
-			weaponAugment.RemoveUpgrade();
+			costliest.RemoveUpgrade();
 		}
 		// Clamps the remaining balance at zero when stripping every level still cannot cover the
 		// spending.
