@@ -568,12 +568,12 @@ public class ActiveAbilities : MonoBehaviour {
 	}
 
 	public static double GetDimensionShiftMultiplier() {
-		double d = 1;
+		double multiplier = 1;
 		// Shifts compound. A multiplier of 1.5 after 2 shifts gives 1.5 × 1.5 = 2.25.
 		for(int i = 0; i < instance.curDimensionShifts; i++) {
-			d *= Artifacts.GetDimensionShiftMultiplier();
+			multiplier *= Artifacts.GetDimensionShiftMultiplier();
 		}
-		return d;
+		return multiplier;
 	}
 
 	public static int GetDimensionShifts() {

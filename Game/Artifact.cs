@@ -309,18 +309,18 @@ public class Artifact
         {
             if (level == 0) return 0;
 
-            ulong arenaIndex = (ulong)(level * 10u + 1u);
+            ulong arenaIndex = level * 10u + 1u;
             double theoreticalHP = Arena.GetArenaHP((int)arenaIndex);
             return theoreticalHP / 15 * 10;
         };
 
-        Data.CustomEffectString at0Dot0 = (double value) => { return ClickerUtils.FormatValue(value); };
-        dataList[(int)ArtifactType.PulsePistolDPS].customEffectString = at0Dot0;
-        dataList[(int)ArtifactType.FlakCannonDPS].customEffectString = at0Dot0;
-        dataList[(int)ArtifactType.SpreadRifleDPS].customEffectString = at0Dot0;
-        dataList[(int)ArtifactType.RocketLauncherDPS].customEffectString = at0Dot0;
-        dataList[(int)ArtifactType.ParticleBallDPS].customEffectString = at0Dot0;
-        dataList[(int)ArtifactType.StartingGold].customEffectString = at0Dot0;
+        Data.CustomEffectString formatValue = (double value) => { return ClickerUtils.FormatValue(value); };
+        dataList[(int)ArtifactType.PulsePistolDPS].customEffectString = formatValue;
+        dataList[(int)ArtifactType.FlakCannonDPS].customEffectString = formatValue;
+        dataList[(int)ArtifactType.SpreadRifleDPS].customEffectString = formatValue;
+        dataList[(int)ArtifactType.RocketLauncherDPS].customEffectString = formatValue;
+        dataList[(int)ArtifactType.ParticleBallDPS].customEffectString = formatValue;
+        dataList[(int)ArtifactType.StartingGold].customEffectString = formatValue;
 
         dataList[(int)ArtifactType.TeamDPS].customEffectString = (double value) =>
         {

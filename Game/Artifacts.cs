@@ -49,7 +49,7 @@ public class Artifacts : MonoBehaviour
 	/// Effect value of one type; without a live instance (before Awake, or from an unloaded scene)
 	/// the neutral value.
 	/// </summary>
-	private static double V(Artifact.ArtifactType artifactType, double neutral)
+	private static double ModValue(Artifact.ArtifactType artifactType, double neutral)
 	{
 		if (instance == null)
 		{
@@ -58,9 +58,9 @@ public class Artifacts : MonoBehaviour
 		return instance.artifacts[(int)artifactType].GetModValue();
 	}
 
-	private static double V(Artifact.ArtifactType artifactType)
+	private static double ModValue(Artifact.ArtifactType artifactType)
 	{
-		return V(artifactType, 0.0);
+		return ModValue(artifactType, 0.0);
 	}
 
 	/// <summary>
@@ -68,15 +68,15 @@ public class Artifacts : MonoBehaviour
 	/// </summary>
 	public static ulong GetTotalSpentTimeCubes()
 	{
-		ulong num = 0uL;
+		ulong totalSpent = 0;
 		foreach (Artifact artifact in instance.artifacts)
 		{
 			for (uint l = 0u; l < artifact.GetLevel(); l++)
 			{
-				num += artifact.GetNewUpgradeCost(l);
+				totalSpent += artifact.GetNewUpgradeCost(l);
 			}
 		}
-		return num;
+		return totalSpent;
 	}
 
 	public static void Respec()
@@ -102,82 +102,82 @@ public class Artifacts : MonoBehaviour
 
 	public static int GetRapidFireBulletsPerSecond()
 	{
-		return (int)V(Artifact.ArtifactType.RapidFire);
+		return (int)ModValue(Artifact.ArtifactType.RapidFire);
 	}
 
 	public static float GetRapidFireDelay()
 	{
-		return (float)(1.0 / V(Artifact.ArtifactType.RapidFire, 1.0));
+		return (float)(1.0 / ModValue(Artifact.ArtifactType.RapidFire, 1.0));
 	}
 
 	public static int GetAbilityDurationAddSeconds()
 	{
-		return (int)(V(Artifact.ArtifactType.AbilityDuration_1) + V(Artifact.ArtifactType.AbilityDuration_2));
+		return (int)(ModValue(Artifact.ArtifactType.AbilityDuration_1) + ModValue(Artifact.ArtifactType.AbilityDuration_2));
 	}
 
 	public static float GetAbilityRechargeMod()
 	{
-		return (float)((100.0 - V(Artifact.ArtifactType.AbilityCooldown_1) - V(Artifact.ArtifactType.AbilityCooldown_2)) / 100.0);
+		return (float)((100.0 - ModValue(Artifact.ArtifactType.AbilityCooldown_1) - ModValue(Artifact.ArtifactType.AbilityCooldown_2)) / 100.0);
 	}
 
 	public static double GetTeamWorkDPSMultiplier()
 	{
-		return V(Artifact.ArtifactType.TeamWork, 1.0);
+		return ModValue(Artifact.ArtifactType.TeamWork, 1.0);
 	}
 
 	public static float GetAdditionalAugmentedAim()
 	{
-		return (float)V(Artifact.ArtifactType.AugmentedAim, 1.0);
+		return (float)ModValue(Artifact.ArtifactType.AugmentedAim, 1.0);
 	}
 
 	public static double GetAdditionalOverchargedMultiplier()
 	{
-		return V(Artifact.ArtifactType.Overcharge);
+		return ModValue(Artifact.ArtifactType.Overcharge);
 	}
 
 	public static double GetGoldRushMultiplier()
 	{
-		return V(Artifact.ArtifactType.GoldRush, 1.0);
+		return ModValue(Artifact.ArtifactType.GoldRush, 1.0);
 	}
 
 	public static double GetDimensionShiftMultiplier()
 	{
-		return 1.0 + V(Artifact.ArtifactType.DimensionShift) / 100.0;
+		return 1.0 + ModValue(Artifact.ArtifactType.DimensionShift) / 100.0;
 	}
 
 	public static double GetExplosiveShotsMultiplier()
 	{
-		return V(Artifact.ArtifactType.ExplosiveShot, 1.0);
+		return ModValue(Artifact.ArtifactType.ExplosiveShot, 1.0);
 	}
 
 	public static double GetAdditionalCriticalMultiplier()
 	{
-		return V(Artifact.ArtifactType.CriticalStrikeMultiplier);
+		return ModValue(Artifact.ArtifactType.CriticalStrikeMultiplier);
 	}
 
 	public static float GetAdditionalCriticalChance()
 	{
-		return (float)(V(Artifact.ArtifactType.CriticalStrikeChance) / 100.0);
+		return (float)(ModValue(Artifact.ArtifactType.CriticalStrikeChance) / 100.0);
 	}
 
 	public static double GetClickDamageMultiplier()
 	{
-		return V(Artifact.ArtifactType.ClickDamage, 1.0);
+		return ModValue(Artifact.ArtifactType.ClickDamage, 1.0);
 	}
 
 	public static double GetGoldFindMultiplier()
 	{
-		return (100.0 + V(Artifact.ArtifactType.GoldFind)) / 100.0;
+		return (100.0 + ModValue(Artifact.ArtifactType.GoldFind)) / 100.0;
 	}
 
 	public static double GetStartingGold()
 	{
-		return V(Artifact.ArtifactType.StartingGold);
+		return ModValue(Artifact.ArtifactType.StartingGold);
 	}
 
 	public static double GetRainbowBallGoldMinutes()
 	{
-		return V(Artifact.ArtifactType.RainbowBallGoldMinutes);
+		return ModValue(Artifact.ArtifactType.RainbowBallGoldMinutes);
 	}
 
 	/// <summary>
@@ -185,33 +185,33 @@ public class Artifacts : MonoBehaviour
 	/// </summary>
 	public static float GetTimeUntilNextRainbowBall()
 	{
-		return (float)(600.0 * (100.0 - V(Artifact.ArtifactType.RainbowBallChance)) / 100.0);
+		return (float)(600.0 * (100.0 - ModValue(Artifact.ArtifactType.RainbowBallChance)) / 100.0);
 	}
 
 	public JSONObject ToJson()
 	{
-		JSONObject jSONObject = new JSONObject();
-		JSONObject jSONObject2 = new JSONObject(JSONObject.Type.ARRAY);
-		jSONObject.AddField("Artifacts", jSONObject2);
+		JSONObject json = new JSONObject();
+		JSONObject artifactList = new JSONObject(JSONObject.Type.ARRAY);
+		json.AddField("Artifacts", artifactList);
 		for (int i = 0; i < artifacts.Length; i++)
 		{
-			jSONObject2.Add(artifacts[i].ToJson());
+			artifactList.Add(artifacts[i].ToJson());
 		}
-		return jSONObject;
+		return json;
 	}
 
 	public void FromJson(JSONObject json)
 	{
 		if (json.HasField("Artifacts"))
 		{
-			JSONObject jSONObject = json["Artifacts"];
+			JSONObject artifactList = json["Artifacts"];
 			// Each entry goes to the artifact of its own saved type; unknown types are ignored.
-			for (int i = 0; i < jSONObject.Count; i++)
+			for (int i = 0; i < artifactList.Count; i++)
 			{
-				int type = (int)jSONObject[i]["artifactType"].n;
+				int type = (int)artifactList[i]["artifactType"].n;
 				if (type >= 0 && type < artifacts.Length)
 				{
-					artifacts[type].FromJson(jSONObject[i]);
+					artifacts[type].FromJson(artifactList[i]);
 				}
 			}
 		}

@@ -181,7 +181,7 @@ public class NewGamePlus : MonoBehaviour {
 			Artifact priciestArtifact = null;
 			ulong priciestArtifactPrice = 0;
 			// Scans artifact types from GoldFind up to enum value 53.
-			for (Artifact.ArtifactType artifactType = Artifact.ArtifactType.GoldFind; (int)artifactType < 54; artifactType++) {
+			for (Artifact.ArtifactType artifactType = Artifact.ArtifactType.GoldFind; (int)artifactType < (int)Artifact.ArtifactType.Total; artifactType++) {
 				Artifact artifact = Artifacts.GetArtifact(artifactType);
 				if (artifact.GetLevel() == 0) {
 					continue;

@@ -130,14 +130,14 @@ public class Skill
 	{
 		// Level-up cost is floor((baseCost + level) * 1.07^level); with baseCost 5, level 0 costs
 		// 5 and level 10 costs floor(15 * 1.967) = 29.
-		return Math.Floor((double)(baseCost + level) * Math.Pow(1.07, (double)level));
+		return Math.Floor((baseCost + level) * Math.Pow(1.07, level));
 	}
 
 	double GetUpgradeCostForLevel(int level)
 	{
 		// An upgrade costs three times the level-up cost at its required level, so the level-10
 		// upgrade costs 87.
-		return Math.Floor((double)(baseCost + level) * Math.Pow(1.07, (double)level)) * 3;
+		return Math.Floor((baseCost + level) * Math.Pow(1.07, level)) * 3;
 	}
 
 	public double GetDamage()
@@ -168,7 +168,7 @@ public class Skill
 	{
 		// The +1 keeps level 0 at 1 damage; with baseDamage 1 at level 30 after two 2x upgrades
 		// the base is 31 * 4 = 124 before hero and artifact bonuses.
-		double damage = (double)(baseDamage * level);
+		double damage = baseDamage * level;
 		damage++;
 
 		double multipliers = 1;
