@@ -72,10 +72,10 @@ public class GoldBank : MonoBehaviour
 		return (double)instance.totalGold >= cost;
 	}
 
-	public static void RemoveGold(double newGold)
+	public static void RemoveGold(double cost)
 	{
 		// No floor check; callers are expected to test CanAfford first.
-		instance.totalGold = (double)instance.totalGold - newGold;
+		instance.totalGold = (double)instance.totalGold - cost;
 		onGoldChanged.Invoke ();
 	}
 

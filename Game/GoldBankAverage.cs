@@ -66,7 +66,7 @@ public class GoldBankAverage
             averageGold += value;
         }
         // The count is at least 1 here, since one entry was just enqueued.
-        averageGold /= (double)earnedGoldQueue.Count;
+        averageGold /= earnedGoldQueue.Count;
 
         // Keep a record of the highest average gold
         highestAverageGold = Math.Max(averageGold, highestAverageGold);

@@ -20,8 +20,7 @@ public class GoldCollector : MonoBehaviour {
     void CollectGold(Ray ray)
     {
 		// Only layer 10 is hit; the tag then picks which Collect to call.
-		RaycastHit[] hits = Physics.RaycastAll(ray, maxDist, (1 << 10));
-		foreach(RaycastHit hit in hits)
+		foreach(RaycastHit hit in Physics.RaycastAll(ray, maxDist, (1 << 10)))
 		{
 			if(hit.collider.tag == "Gold")
 			{

@@ -34,10 +34,10 @@ public class Hero
 	internal void RefreshGoldOverpowered()
 	{
 		double price = baseCost[(int)weaponType] * System.Math.Pow(1.07, level);
-		int l = System.Math.Max(0, (int)System.Math.Log10(GoldBank.TotalGold() / price));
-		if (l == goldOverpoweredLevel)
+		int overpoweredLevel = System.Math.Max(0, (int)System.Math.Log10(GoldBank.TotalGold() / price));
+		if (overpoweredLevel == goldOverpoweredLevel)
 			return;
-		goldOverpoweredLevel = l;
+		goldOverpoweredLevel = overpoweredLevel;
 		onGoldOverpoweredChanged.Invoke();
 	}
 }

@@ -187,12 +187,12 @@ public class RainbowBall : MonoBehaviour {
 
 	private void SpawnTimeCubes (int timeCubeSpawnCount) {
 		for (int i = 0; i < timeCubeSpawnCount; ++i) {
-			GameObject goldGO = Instantiate(timeCubePrefab, lastBallPosition, Quaternion.identity) as GameObject;
+			GameObject timeCubeGO = Instantiate(timeCubePrefab, lastBallPosition, Quaternion.identity) as GameObject;
 
-			goldGO.transform.LookAt(Camera.main.transform);
+			timeCubeGO.transform.LookAt(Camera.main.transform);
 			// The cube faces the camera, then turns 10% of the way toward a random direction.
-			goldGO.transform.rotation = Quaternion.Slerp(goldGO.transform.rotation, Quaternion.LookRotation(UnityEngine.Random.onUnitSphere), 0.1f);
-			goldGO.GetComponent<TimeCube>().timeCubeValue = 1;
+			timeCubeGO.transform.rotation = Quaternion.Slerp(timeCubeGO.transform.rotation, Quaternion.LookRotation(UnityEngine.Random.onUnitSphere), 0.1f);
+			timeCubeGO.GetComponent<TimeCube>().timeCubeValue = 1;
 		}
 
 		NewGamePlus.StatTrackTimeCubes(timeCubeSpawnCount);
@@ -206,11 +206,11 @@ public class RainbowBall : MonoBehaviour {
 
 	private void SpawnWeaponCubes (long weaponCubeSpawnCount) {
 		for (int i = 0; i < weaponCubeSpawnCount; ++i) {
-			GameObject goldGO = Instantiate(weaponCubePrefab, lastBallPosition, Quaternion.identity) as GameObject;
+			GameObject weaponCubeGO = Instantiate(weaponCubePrefab, lastBallPosition, Quaternion.identity) as GameObject;
 
-			goldGO.transform.LookAt(Camera.main.transform);
-			goldGO.transform.rotation = Quaternion.Slerp(goldGO.transform.rotation, Quaternion.LookRotation(UnityEngine.Random.onUnitSphere), 0.1f);
-			goldGO.GetComponent<WeaponCube>().weaponCubeValue = 1;
+			weaponCubeGO.transform.LookAt(Camera.main.transform);
+			weaponCubeGO.transform.rotation = Quaternion.Slerp(weaponCubeGO.transform.rotation, Quaternion.LookRotation(UnityEngine.Random.onUnitSphere), 0.1f);
+			weaponCubeGO.GetComponent<WeaponCube>().weaponCubeValue = 1;
 		}
 
 		WeaponCubeBank.StatTrackWeaponCubes((int) weaponCubeSpawnCount);
@@ -224,8 +224,7 @@ public class RainbowBall : MonoBehaviour {
 
 	private double GetRainbowBallGold() {
 		// For example, 50 gold per second and 2 minutes gives 50 * 120 = 6000.
-		double totalGold = GoldBank.GetMaxGoldPerSec() * (Artifacts.GetRainbowBallGoldMinutes() * 60);
-		return totalGold;
+		return GoldBank.GetMaxGoldPerSec() * (Artifacts.GetRainbowBallGoldMinutes() * 60);
 	}
 
 	private void SpawnGold(double totalGold) {

@@ -9,7 +9,7 @@ namespace BelbeRia {
 		//--------------------------
 
 		private readonly int UPDATE_RATE_SECONDS = 120;
-		private readonly int d                   = 1;
+		private readonly int DEFAULT_ADD_VALUE   = 1;
 
 		private Dictionary<string, int> statsAdd = new Dictionary<string, int>();
 		private Dictionary<string, int> statsMax = new Dictionary<string, int>();
@@ -48,26 +48,26 @@ namespace BelbeRia {
 			}
 		}
 
-		public void AddStat(string n) {
-			AddStat(n, d);
+		public void AddStat(string statName) {
+			AddStat(statName, DEFAULT_ADD_VALUE);
 		}
 
-		public void AddStat(string n, int v) {
+		public void AddStat(string statName, int value) {
 			// Counters sum between sends, e.g. AddStat("x") twice gives x = 2.
-			if (statsAdd.ContainsKey(n))
-				statsAdd[n] += v;
+			if (statsAdd.ContainsKey(statName))
+				statsAdd[statName] += value;
 			else
-				statsAdd.Add(n, v);
+				statsAdd.Add(statName, value);
 		}
 
 		/// <summary>
 		/// Keeps the highest value seen since the last send, e.g. 5 then 3 leaves 5.
 		/// </summary>
-		public void MaxStat(string n, int v) {
-			if (statsMax.ContainsKey(n))
-				statsMax[n] = Mathf.Max(statsMax[n], v);
+		public void MaxStat(string statName, int value) {
+			if (statsMax.ContainsKey(statName))
+				statsMax[statName] = Mathf.Max(statsMax[statName], value);
 			else
-				statsMax.Add(n, v);
+				statsMax.Add(statName, value);
 		}
 
 		public void ForceSendStats() {
