@@ -155,8 +155,7 @@ public abstract class ClickerWeapon : MonoBehaviour
             return;
         }
 
-        BoxEnemy be = boxEnemy;
-        autoAimTargetPosition = Camera.main.WorldToScreenPoint(be.transform.position);
+        autoAimTargetPosition = Camera.main.WorldToScreenPoint(boxEnemy.transform.position);
         // Refreshed on each target change so auto-aim speed follows the current screen width.
         resolutionScale = Screen.width / (float)1000;
     }
@@ -256,7 +255,7 @@ public abstract class ClickerWeapon : MonoBehaviour
 
         // Screen y is flipped so the top of the screen maps to 0 and the bottom to 1 for the
         // curve. The last tap position persists between frames.
-        float normalizedY = 1f - ((float)lastTapPos.y / (float)Screen.height);
+        float normalizedY = 1f - (lastTapPos.y / Screen.height);
         verticalT.localPosition = new Vector3(0f, -verticalCurve.Evaluate(normalizedY), 0f);
     }
 

@@ -23,9 +23,9 @@ public class OneShotAudio : MonoBehaviour {
 	};
 	
 	static readonly int AUDIO_SOURCES_PER_QUEUE = 6;
-	static AudioSource[][] audioSources = new AudioSource[2][];
+	static AudioSource[][] audioSources = new AudioSource[(int)AudioQueue.Total][];
 	static int[] nextAudioSource = new int[AUDIO_SOURCES_PER_QUEUE];
-	static float[] nextPlayTime = new float[2];
+	static float[] nextPlayTime = new float[(int)AudioQueue.Total];
 
 	void Awake() {
 		instance = this;

@@ -13,7 +13,7 @@ public class Splash : MonoBehaviour
 		UnityEngine.CrashLog.CrashReporting.Init("YOUR_CRASHLOG_APP_ID", string.Empty, string.Empty);
 
 		// The screen may sleep after five minutes of no input.
-		Screen.sleepTimeout = (int)(60 * 5);
+		Screen.sleepTimeout = 60 * 5;
 		
 		playButton.onClick.AddListener(OnClickPlay);
 

@@ -28,9 +28,9 @@ public class UIAchievement :
         // Splits the description at its last newline: everything before it is wrapped in a white
         // colour tag. If the description has no newline, LastIndexOf returns -1 and Remove throws.
         int lastIndex = achievement.description.LastIndexOf("\n");
-        string temp = achievement.description.
+        string description = achievement.description.
             Remove(lastIndex, 1).Insert(lastIndex, "</color>\n");
-        textDescription.text = "<color=#fff>" + temp;
+        textDescription.text = "<color=#fff>" + description;
         textProgress.text = "0 / 0";
         animator = GetComponent<Animator>();
         // The Animator is fetched here rather than in Awake, so OnEnable does nothing until

@@ -30,7 +30,7 @@ public class UIAlerts : MonoBehaviour
 
         animator = GetComponent<Animator>();
 
-        Arena.onMajorBossSpawned.AddListener(onMajorBossSpawned);
+        Arena.onMajorBossSpawned.AddListener(OnMajorBossSpawned);
         Arena.onMajorBossDestroyed.AddListener(OnMajorBossDestroyed);
         Arena.onMiniBossSpawned.AddListener(OnMiniBossSpawned);
         Arena.onMiniBossDestroyed.AddListener(OnMiniBossDestroyed);
@@ -39,7 +39,7 @@ public class UIAlerts : MonoBehaviour
 
     private void OnDestroy()
     {
-        Arena.onMajorBossSpawned.RemoveListener(onMajorBossSpawned);
+        Arena.onMajorBossSpawned.RemoveListener(OnMajorBossSpawned);
         Arena.onMajorBossDestroyed.RemoveListener(OnMajorBossDestroyed);
         Arena.onMiniBossSpawned.RemoveListener(OnMiniBossSpawned);
         Arena.onMiniBossDestroyed.RemoveListener(OnMiniBossDestroyed);
@@ -69,7 +69,7 @@ public class UIAlerts : MonoBehaviour
             achievement.sprite);
     }
 
-    void onMajorBossSpawned()
+    void OnMajorBossSpawned()
     {
         // A boss alert is shown at most once per arena index, and the major and mini boss share
         // this guard.

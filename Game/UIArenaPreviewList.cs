@@ -46,8 +46,8 @@ public class UIArenaPreviewList : MonoBehaviour
         bgIndex %= arenaBackground.arenaInfos.Length;
         ArenaBackground.ArenaInfo arenaInfo = arenaBackground.arenaInfos[bgIndex];
 
-        UIArenaPreview script = uiPreview.GetComponent<UIArenaPreview>();
-        script.SetState(arenaNumber, arenaInfo.thumbnail, state);
+        UIArenaPreview preview = uiPreview.GetComponent<UIArenaPreview>();
+        preview.SetState(arenaNumber, arenaInfo.thumbnail, state);
 
         arenaPreviewTemplate.SetActive(false);
     }

@@ -16,8 +16,7 @@ public class UIAugmentsProgress : MonoBehaviour
 
     void Start()
     {
-        UIWeaponAugment[] uiAugments = augmentsRoot.GetComponentsInChildren<UIWeaponAugment>();
-        foreach (UIWeaponAugment ui in uiAugments)
+        foreach (UIWeaponAugment ui in augmentsRoot.GetComponentsInChildren<UIWeaponAugment>())
         {
             var augment = WeaponAugments.GetWeaponAugment(ui.weaponAugmentType);
             augments.Add(augment);
@@ -44,7 +43,7 @@ public class UIAugmentsProgress : MonoBehaviour
 
         // For example 15 of 60 levels gives 25%. The text uses floor, so 99.9% shows as 99. A max
         // sum of 0 gives NaN.
-        float progress = (float)levelSum / (float)maxLevelSum;
+        float progress = (float)levelSum / maxLevelSum;
         scrollbar.size = progress;
         progressText.text = Mathf.FloorToInt(progress * 100).ToString("0") + "%";
     }

@@ -199,7 +199,6 @@ public class UIPopUpTimelineSummary : MonoBehaviour
             return "- - : - -";
         }
 
-        string statStr = ClickerUtils.FormatSeconds(seconds);
-        return statStr;
+        return ClickerUtils.FormatSeconds(seconds);
     }
 }

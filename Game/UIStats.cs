@@ -61,8 +61,8 @@ public class UIStats : MonoBehaviour
         int statsCount = 0;
         foreach (Stats.Stat stat in stats.GetStats())
         {            
-            string stateStr = string.Format("\n{0}: <color=#fff>{1}</color>", stat.name, ClickerUtils.FormatValue(stat.value));
-            statsListStr += stateStr;            
+            string statStr = string.Format("\n{0}: <color=#fff>{1}</color>", stat.name, ClickerUtils.FormatValue(stat.value));
+            statsListStr += statStr;            
             statsCount++;
             // The check runs after adding, so at most 25 stats are listed.
             if (statsCount > 24)

@@ -27,7 +27,7 @@ public class WeaponCube : MonoBehaviour
 		floatAway = FloatAway();
 		StartCoroutine(floatAway);
 		yield return new WaitForSeconds(2f);
-		BoxCollider boxCollider = base.gameObject.AddComponent<BoxCollider>();
+		BoxCollider boxCollider = gameObject.AddComponent<BoxCollider>();
 		boxCollider.size *= 10f;
 		yield return new WaitForSeconds(3f);
 		Collect(false);
@@ -39,7 +39,7 @@ public class WeaponCube : MonoBehaviour
 		// Speed decays by 2 per second, so the float lasts between 1.25 and 3 seconds.
 		while (speed > 0f)
 		{
-			base.transform.position += base.transform.forward * speed * Time.deltaTime;
+			transform.position += transform.forward * speed * Time.deltaTime;
 			speed -= Time.deltaTime * 2f;
 			yield return 0;
 		}
@@ -55,7 +55,7 @@ public class WeaponCube : MonoBehaviour
 			isCollected = true;
 			if (withAudio)
 			{
-				OneShotAudio.Play(audioGoldPickup, base.transform.position, 0.75f, OneShotAudio.AudioQueue.Pickups);
+				OneShotAudio.Play(audioGoldPickup, transform.position, 0.75f, OneShotAudio.AudioQueue.Pickups);
 			}
 			if (floatAway != null)
 			{
@@ -63,7 +63,7 @@ public class WeaponCube : MonoBehaviour
 			}
 			Object.Destroy(GetComponent<BoxCollider>());
 			tweenPosition.duration = 0.5f;
-			tweenPosition.start = base.transform.position;
+			tweenPosition.start = transform.position;
 			tweenPosition.end = WidgetGold.GetWeaponCubeCollectionPoint();
 			tweenPosition.Play();
 			StartCoroutine(FinishCollection());
@@ -75,6 +75,6 @@ public class WeaponCube : MonoBehaviour
 		// Cubes are credited only after the tween ends, then the object is removed.
 		yield return new WaitForSeconds(tweenPosition.duration);
 		WeaponCubeBank.AddWeaponCubes(weaponCubeValue);
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 }
